@@ -1,0 +1,65 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LText : MonoBehaviour
+{
+    public string LocalizationTextID; // this value should be corresponding to the key in csv or any Localization data source
+
+    private Text textComponent;
+    public bool WithoutTranslate;
+
+    public int englishFontSize;
+    public int russainFontSize;
+    public int kazFontSize;
+
+
+    public void Set(Language lang)
+    {
+        Init();
+        textComponent.font = lang.font;
+        textComponent.fontSize = GetFontSizeByLangID(lang.LanguageID);
+    }
+
+    public void Set(string msg, Language lang)
+    {
+        Init();
+
+        textComponent.text = msg;
+        textComponent.font = lang.font;
+        textComponent.fontSize = GetFontSizeByLangID(lang.LanguageID);
+    }
+
+    /// <summary>
+    /// IDs 0, 1 and 2 pick the English, Russian and Kazakh sizes; any other ID falls back to the
+    /// English size.
+    /// </summary>
+    public int GetFontSizeByLangID(int _langId)
+    {
+        int amountOfFont = 0;
+        switch (_langId)
+        {
+            case 0:
+                amountOfFont = englishFontSize;
+                break;
+            case 1:
+                amountOfFont = russainFontSize;
+                break;
+            case 2:
+                amountOfFont = kazFontSize;
+                break;
+            default:
+                amountOfFont = englishFontSize;
+                break;
+        }
+        return amountOfFont;
+    }
+
+    private void Init()
+    {
+        if (textComponent==null)
+        {
+            textComponent = GetComponent<Text>();
+        }
+    }
+
+}
