@@ -96,6 +96,7 @@ public class FeedsManager : Singleton<FeedsManager>
     public void SetDirtyRead(bool _dirtyRead)
     {
         dirtyRead = _dirtyRead;
+        mesNumber.text = _dirtyRead ? string.Empty : difference.ToString();
     }
 
     private void DeleteAllOldItems()

@@ -58,7 +58,7 @@ public class Serializer
     public static void SaveFeed(List<Feed> array)
     {
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Create(Application.persistentDataPath + "/messages.dat");
+        FileStream file = File.Create(Application.persistentDataPath + "/feed.dat");
         bf.Serialize(file, array);
         file.Close();
 
