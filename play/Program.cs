@@ -6,14 +6,14 @@ using UnityEngine.UI;
 /// <summary>
 /// The start: builds the scene, runs its frames and presses what the player types, a command a
 /// line; then shows each active Text, the indicator and what was logged. The end of input quits.
-/// Settings: SMITHY_SERVER, the game's server (by default http://localhost:8080/), and SMITHY_SAVE,
+/// Settings: SMITHY_SERVER, the game's server (by default http://127.0.0.1:8080/), and SMITHY_SAVE,
 /// the save folder.
 /// </summary>
 public static class Program
 {
     public static void Main()
     {
-        Scene scene = Scene.Build(Environment.GetEnvironmentVariable("SMITHY_SERVER") ?? "http://localhost:8080/");
+        Scene scene = Scene.Build(Environment.GetEnvironmentVariable("SMITHY_SERVER") ?? "http://127.0.0.1:8080/");
         Engine.Run(0.1f);
         Show(scene);
         string line;
@@ -27,7 +27,8 @@ public static class Program
             {
                 Debug.LogError(e.Message);
             }
-            Engine.Step();
+            for (int i = 0; i < 3; i++)
+                Engine.Step();
             Show(scene);
         }
         if (!Engine.hasQuit)
