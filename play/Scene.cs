@@ -91,7 +91,7 @@ public class Scene
         shelf.SetParent(buyMenu.transform, false);
         gui.BuyMenu = buyMenu;
         gui.displayTextInStore = Text("StoreClicks", buyMenu.transform);
-        object[][] goods = { new object[] { "Hammer", 10.0, 0.0, 1.0 }, new object[] { "Glove", 25.0, 1.0, 0.0 }, new object[] { "Helmet", 60.0, 3.0, 1.0 } };
+        object[][] goods = { new object[] { "Hammer", 10.0, 0.0, 1.0 }, new object[] { "Glove", 25.0, 1.0, 0.0 }, new object[] { "Helmet", 150.0, 3.0, 1.0 } };
         s.items = new Button[goods.Length];
         for (int i = 0; i < goods.Length; i++)
         {
