@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -84,7 +85,7 @@ public class Scene
         Text("DisplayCPS", null);
         Text("DisplayTap", null);
         Text("LevelClicksText", null);
-        LText[] labels = { Label(Text("ShopButton", null), "Shop") };
+        List<LText> labels = new List<LText> { Label(Text("ShopButton", null), "Shop") };
 
         GameObject buyMenu = Panel("BuyMenu", true);
         Transform shelf = new GameObject("Items").transform;
@@ -104,7 +105,7 @@ public class Scene
             it.UpgradeCPS = (double)goods[i][2];
             it.UpgradeTapKef = (double)goods[i][3];
             it.kefCostAfterUpgrade = 1.5;
-            labels = labels.Append(Label(Text("Name", item.transform), it.Bname)).ToArray();
+            labels.Add(Label(Text("Name", item.transform), it.Bname));
             foreach (string name in new[] { "Cost", "Count", "Description", "CPS", "TapKef" })
                 Text(name, item.transform);
         }
@@ -112,7 +113,7 @@ public class Scene
 
         gui.exitPanel = Panel("ExitPanel", true);
         gui.SettingsPanel = Panel("SettingsPanel", true);
-        labels = labels.Append(Label(Text("SettingsTitle", gui.SettingsPanel.transform), "Settings")).ToArray();
+        labels.Add(Label(Text("SettingsTitle", gui.SettingsPanel.transform), "Settings"));
         gui.inputField = Child("NameField", gui.SettingsPanel).AddComponent<InputField>();
         s.soundButton = Child("SoundButton", gui.SettingsPanel).AddComponent<Button>();
         s.soundButton.gameObject.AddComponent<Image>();
@@ -129,7 +130,7 @@ public class Scene
         gui.firstInputField = Child("FirstNameField", gui.FistNamePanel).AddComponent<InputField>();
         gui.Tutorial = new GameObject("Tutorial");
         foreach (string step in new[] { "Hit the green", "Every hit raises the combo", "Refresh when full" })
-            labels = labels.Append(Label(Text("Step", gui.Tutorial.transform), step)).ToArray();
+            labels.Add(Label(Text("Step", gui.Tutorial.transform), step));
         gui.combobar = new GameObject("ComboBar").AddComponent<Image>();
         gui.healthbar = new GameObject("HealthBar").AddComponent<Image>();
         gui.ScoreBoardImage = new GameObject("ScoreBoardButton").AddComponent<Image>();
@@ -145,7 +146,7 @@ public class Scene
 
         s.localization = new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
         s.localization.languageGroups = languages;
-        s.localization.LTextGroup = labels;
+        s.localization.LTextGroup = labels.ToArray();
         s.localization.justChangeFont = new[] { smithyName };
         s.localization.dropDown = dropDown;
 

@@ -70,7 +70,8 @@ namespace UnityEngine
                     continue;
                 if (i.repeat < 0)
                     invocations.Remove(i);
-                i.due += i.repeat;
+                else
+                    i.due += i.repeat;
                 Send(i.owner, i.method);
             }
             foreach (Routine r in routines.ToList())
@@ -116,7 +117,7 @@ namespace UnityEngine
         /// </summary>
         public static GameObject Prefab(GameObject go)
         {
-            foreach (Transform t in go.GetComponentsInChildren())
+            foreach (Transform t in go.Hierarchy())
                 objects.Remove(t.gameObject);
             return go;
         }
@@ -213,7 +214,7 @@ namespace UnityEngine
                 o.destroyed = true;
                 return;
             }
-            foreach (Transform t in go.GetComponentsInChildren())
+            foreach (Transform t in go.Hierarchy())
             {
                 objects.Remove(t.gameObject);
                 t.gameObject.destroyed = true;
@@ -336,7 +337,7 @@ namespace UnityEngine
         /// </summary>
         void Wake()
         {
-            foreach (Transform t in GetComponentsInChildren())
+            foreach (Transform t in Hierarchy())
             {
                 if (!t.gameObject.activeInHierarchy)
                     continue;
@@ -365,11 +366,11 @@ namespace UnityEngine
             return components.OfType<T>().FirstOrDefault();
         }
 
-        internal List<Transform> GetComponentsInChildren()
+        internal List<Transform> Hierarchy()
         {
             List<Transform> all = new List<Transform> { transform };
             foreach (Transform child in transform)
-                all.AddRange(child.gameObject.GetComponentsInChildren());
+                all.AddRange(child.gameObject.Hierarchy());
             return all;
         }
 

@@ -43,8 +43,7 @@ public static class ScoreServer
                 {
                     return;
                 }
-                lock (records)
-                    Answer(context, records, feeds);
+                Answer(context, records, feeds);
             }
         }) { IsBackground = true }.Start();
         return listener;
