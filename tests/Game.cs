@@ -68,7 +68,7 @@ public sealed class Game : IDisposable
 
     public void Tap(bool hit)
     {
-        while (scene.indicator.IsHit() != hit)
+        for (int i = 0; i < 500 && scene.indicator.IsHit() != hit; i++)
             Engine.Step();
         gui.ClickButton();
         Engine.Step();

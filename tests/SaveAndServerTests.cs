@@ -84,6 +84,8 @@ public class SaveAndServerTests
             Assert.Equal("220", g.scene.board.bestScores[3].text);
             Assert.Equal("220", g.scene.board.playerResult.text);
             Assert.Equal("8", new WWW(g.url + "add?name=Late&score=1").text);
+            g.Restart();
+            Assert.Equal("9", new WWW(g.url + "add?name=Later&score=1").text);
         }
     }
 
