@@ -25,7 +25,7 @@ public static class ScoreServer
 
     public static HttpListener Start(int port, string feedFile)
     {
-        string feeds = feedFile == null ? string.Empty : string.Join("\n", File.ReadAllLines(feedFile).Where(l => l.Split('\t').Length == 3));
+        string feeds = feedFile == null ? string.Empty : File.ReadAllText(feedFile);
         List<KeyValuePair<string, double>> records = new List<KeyValuePair<string, double>>();
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
