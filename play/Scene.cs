@@ -161,6 +161,7 @@ public class Scene
 
         GameObject rateWindow = Child("RateWindow", new GameObject("RatePanel"));
         s.rateUs = Child("RateButton", rateWindow).AddComponent<RateUs>();
+        Text("RateText", rateWindow.transform).text = "Rate the game";
 
         s.blacksmith = new GameObject("Blacksmith", typeof(Animator), typeof(AudioSource), typeof(EventsManager)).GetComponent<EventsManager>();
         s.blacksmith.anim = s.blacksmith.GetComponent<Animator>();

@@ -8,7 +8,6 @@ public class RateUs : MonoBehaviour
     
 	void Start ()
 	{
-        PlayerPrefs.DeleteKey("RateUs");
         Init();
     }
     

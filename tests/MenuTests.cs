@@ -147,7 +147,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void TheRatePanelShowsAtStartAndHidesOnceChosen()
+    public void TheRatePanelShowsAtStartAndHidesOnceChosenAlsoAfterARestart()
     {
         using (Game g = new Game())
         {
@@ -156,6 +156,8 @@ public class MenuTests
             g.scene.rateUs._GoToURL(Scene.storeUrl);
             Assert.Contains("Open URL: " + Scene.storeUrl, g.log.ToString());
             Assert.False(panel.activeSelf);
+            g.Restart();
+            Assert.False(g.scene.rateUs.transform.parent.parent.gameObject.activeSelf);
         }
     }
 
