@@ -713,11 +713,6 @@ namespace UnityEngine
             Prefs[key] = value;
         }
 
-        public static void DeleteKey(string key)
-        {
-            Prefs.Remove(key);
-        }
-
         public static void Save()
         {
             File.WriteAllLines(FilePath, Prefs.Select(p => p.Key + "\t" + p.Value));
