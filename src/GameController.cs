@@ -126,7 +126,7 @@ public class GameController : MonoBehaviour {
 				
 				if (levelClicks - tapKef > 0) {
 					
-					levelClicks -= (int)(tapKef * combo);
+					levelClicks -= tapKef * combo;
 					
 					
 					levelClicks = System.Math.Round (levelClicks, 2);

@@ -63,7 +63,7 @@ public class SaveManager : MonoBehaviour
             // The binder limits reading to PlayerData and its double arrays; any other type aborts
             // the load.
             bf.Binder = new PlayerDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
       
             curData = (PlayerData)bf.Deserialize(file);
             cm.LoadFromPlayerPrefs();

@@ -33,7 +33,7 @@ public class Serializer
     public static void Save<T>(string gameName, T data) where T : class
     {
         string filePath = Application.persistentDataPath + "/" + gameName;
-        using (Stream stream = File.OpenWrite(filePath))
+        using (Stream stream = File.Create(filePath))
         {
             BinaryFormatter bin = new BinaryFormatter();
             bin.Serialize(stream, data);
@@ -48,7 +48,7 @@ public class Serializer
         if (File.Exists(Application.persistentDataPath + "/feed.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/feed.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/feed.dat", FileMode.Open);
             reciboEdicionLista = (List<Feed>)bf.Deserialize(file);
             file.Close();
         }
