@@ -20,11 +20,12 @@ public sealed class Game : IDisposable
     public StringWriter log = new StringWriter();
     HttpListener server;
     TextWriter console = Console.Out;
+    string dir;
 
     public Game(params string[] feeds)
     {
         int port = FreePort();
-        string dir = Directory.CreateTempSubdirectory("smithy").FullName;
+        dir = Directory.CreateTempSubdirectory("smithy").FullName;
         File.WriteAllLines(Path.Combine(dir, "feeds.tsv"), feeds);
         server = ScoreServer.Start(port, Path.Combine(dir, "feeds.tsv"));
         url = "http://127.0.0.1:" + port + "/";
@@ -84,5 +85,6 @@ public sealed class Game : IDisposable
         Engine.Reset();
         server.Stop();
         Console.SetOut(console);
+        Directory.Delete(dir, true);
     }
 }
