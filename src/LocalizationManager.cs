@@ -151,12 +151,12 @@ public class LocalizationManager : Singleton<LocalizationManager>
     {
         Dictionary<string, string> dic = new Dictionary<string, string>();
         initDictionary(dic);
-        string tescht = string.Empty;
+        string word = string.Empty;
         if (dic.ContainsKey(id))
         {
-            tescht = dic[id];
+            word = dic[id];
         }
-        return tescht;
+        return word;
     }
     /// <summary>
     /// Keys must be unique, since Dictionary.Add throws on a repeat.
