@@ -44,15 +44,15 @@ public class Serializer
     #region FeedPanel Save
     public static List<Feed> LoadAllFeeds()
     {
-        List<Feed> reciboEdicionLista = null;
+        List<Feed> feeds = null;
         if (File.Exists(Application.persistentDataPath + "/feed.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
             using FileStream file = File.Open(Application.persistentDataPath + "/feed.dat", FileMode.Open);
-            reciboEdicionLista = (List<Feed>)bf.Deserialize(file);
+            feeds = (List<Feed>)bf.Deserialize(file);
             file.Close();
         }
-        return reciboEdicionLista;
+        return feeds;
     }
 
     public static void SaveFeed(List<Feed> array)
