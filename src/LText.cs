@@ -35,23 +35,23 @@ public class LText : MonoBehaviour
     /// </summary>
     public int GetFontSizeByLangID(int _langId)
     {
-        int amountOfFont = 0;
+        int fontSize = 0;
         switch (_langId)
         {
             case 0:
-                amountOfFont = englishFontSize;
+                fontSize = englishFontSize;
                 break;
             case 1:
-                amountOfFont = russainFontSize;
+                fontSize = russainFontSize;
                 break;
             case 2:
-                amountOfFont = kazFontSize;
+                fontSize = kazFontSize;
                 break;
             default:
-                amountOfFont = englishFontSize;
+                fontSize = englishFontSize;
                 break;
         }
-        return amountOfFont;
+        return fontSize;
     }
 
     private void Init()
