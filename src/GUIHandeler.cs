@@ -364,8 +364,7 @@ public class GUIHandeler : MonoBehaviour
     public void infoButton(Button button)
     {
 
-        GameObject instantText = button.gameObject;
-        Items upgr = instantText.GetComponent<Items>();
+        Items upgr = button.gameObject.GetComponent<Items>();
         upgr.RefreshTexts();
     }
     public void nextTuttor() {
