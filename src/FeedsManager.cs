@@ -87,7 +87,7 @@ public class FeedsManager : Singleton<FeedsManager>
     public void _FeedBtnPressed()
     {
         SetDirtyRead(true);
-        string language = LocalizationManager.Instance.GetCurLanguage().LanguageIDinDB.ToString();
+        string language = LocalizationManager.Instance.GetCurLanguage().LanguageIDinDB;
         Debug.Log(language);
         UpdateFeedUI(language);
 
