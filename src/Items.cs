@@ -35,12 +35,12 @@ public class Items : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        inti();
-        // startCost is taken after FixValue has run inside inti, so it holds the rounded price.
+        init();
+        // startCost is taken after FixValue has run inside init, so it holds the rounded price.
         startCost = Bcost;
         RefreshTexts();
     }
-    private void inti()
+    private void init()
     {
         button = GetComponent<Button>();
 
